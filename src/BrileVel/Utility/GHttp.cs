@@ -1,0 +1,57 @@
+using System;
+using System.Net;
+using System.Security.Cryptography;
+using System.Text;
+
+namespace BrileVel.Utility{
+	public class GHttp
+	{
+		public static string getStrByUrl(string url)
+		{
+			WebClient client = new WebClient();
+			return client.DownloadString(url);
+		}
+		public static string QuestServer(string _url)
+		{
+			byte[] respBytes = getBytesByUrl(_url);
+			string respStr = Encoding.UTF8.GetString(respBytes).Trim();
+
+			return respStr;
+		}
+		
+		public static string HttpPost(string url, string data)
+		{
+			WebClient client = new WebClient { Encoding = Encoding.UTF8 };
+			client.Headers.Add("Content-Type", "application/x-www-form-urlencoded");
+			string respStr = client.UploadString(url, data);
+			return respStr;
+		}
+
+		public static byte[] getBytesByUrl(string url){
+			WebClient client = new WebClient();
+			return client.DownloadData(url);
+		}
+
+		public static string GetMD5Hash(string input)
+		{
+			MD5 md5Hasher = new MD5CryptoServiceProvider();
+
+			// Convert the input string to a byte array and compute the hash.
+			byte[] data = md5Hasher.ComputeHash(System.Text.Encoding.UTF8.GetBytes(input));
+
+			// Create a new Stringbuilder to collect the bytes
+			// and create a string.
+			string sBuilder = null;
+
+			// Loop through each byte of the hashed data 
+			// and format each one as a hexadecimal string.
+			for (int i = 0; i < data.Length; i++)
+			{
+				sBuilder += data[i].ToString("x").PadLeft(2, '0');
+			}
+			// Return the hexadecimal string.
+			return sBuilder;
+		}
+
+	}
+}

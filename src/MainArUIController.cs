@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System;
-using ZoomAndSpin;
 using BrileVel.Entity;
 using BrileVel.Service;
 using Configuration = BrileVel.Configuration;

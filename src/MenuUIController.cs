@@ -6,8 +6,6 @@ using System;
 using System.Collections;
 using Configuration = BrileVel.Configuration;
 using BrileVel.Utility;
-using BuildSite;
-using BrileVel.Windows;
 
 public class MenuUIController : MonoBehaviour
 {

@@ -68,7 +68,7 @@ public class StarSenceController : MonoBehaviour {
                     Current.IsUpdateTiped = true;
                     // A mustupdate value of "1" picks the box type with no "not now" choice; any
                     // other value allows the user to skip.
-                    MsgBox.ShowMsg(jData["result"]["data"]["mustupdate"].ToString().Trim() == "1" ? MsgBoxType.Update : MsgBoxType.UpdateSel, MsgBoxIcon.Warning, "更新提示",
+                    MsgBox.ShowMsg(jData["result"]["data"]["mustupdate"].ToString().Trim() == "1" ? MsgBoxType.onebutton : MsgBoxType.twobutton, 1, "更新提示",
                         string.Format("您的版本太旧！{0}版本已经发布,小伙伴赶快更新吧！", Current.AppLatestVersion), "马上更新",
                         () => Application.OpenURL(Current.AppLatestDownLink), "先不更新", ToArSense);
                 }

@@ -37,8 +37,8 @@ public class StartUpToARSence : MonoBehaviour {
                     && code == "0" && string.Compare(Current.AppLatestVersion, AppConfig.AppVersion) > 0 
                     && !Utils.InArray(AppConfig.AppVersion, ignoreVers)) {
                     Current.IsUpdateTiped = true;
-                    MsgBox.ShowMsg(jData["result"]["data"]["mustupdate"].ToString().Trim() == "1" ? MsgBoxType.Update : MsgBoxType.UpdateSel,
-                        MsgBoxIcon.Warning, "更新提示",
+                    MsgBox.ShowMsg(jData["result"]["data"]["mustupdate"].ToString().Trim() == "1" ? MsgBoxType.onebutton : MsgBoxType.twobutton,
+                        1, "更新提示",
                         string.Format("您的版本太旧！{0}版本已经发布,小伙伴赶快更新吧！", Current.AppLatestVersion),
                         "马上更新", () => {
                             Application.OpenURL(Current.AppLatestDownLink);

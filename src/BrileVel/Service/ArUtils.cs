@@ -30,7 +30,7 @@ namespace BrileVel.Service
                 string authcode = Rand.Number(4);
                 string access_token = Md5Operation.Md5StringEncrypt(string.Format("{0}#{1}#{2}", AppConfig.AppIdentifier, authcode, AppConfig.AppSecret));
                 string param = string.Format("app_key={0}&appidentifier={1}&authcode={2}&access_token={3}", AppConfig.AppKey, AppConfig.AppIdentifier, authcode, access_token);
-                temre = Utils.HttpPost(AppConfig.ApiPostUrl + "status/appinfo",param);
+                temre = GHttp.HttpPost(AppConfig.ApiPostUrl + "status/appinfo",param);
                 Debug.Log("appinfo response length:" + temre.Length);
             }
             catch
@@ -54,7 +54,7 @@ namespace BrileVel.Service
                 string authcode = Rand.Number(4);
                 string access_token = Md5Operation.Md5StringEncrypt(string.Format("{0}#{1}#{2}", AppConfig.AppIdentifier, authcode, AppConfig.AppSecret));
                 string param = string.Format("app_key={0}&appidentifier={1}&authcode={2}&access_token={3}&appversion={4}&deviceinfo={5}&error={6}", AppConfig.AppKey, AppConfig.AppIdentifier, authcode, access_token, AppConfig.AppVersion, DeviveInfo.ToJson(), errTitle + "__" + ex.ToString());
-                temre = BrileVel.Utility.Utils.HttpPost(AppConfig.ApiPostUrl + "infotracker/apphandleerrorinfo", param);
+                temre = BrileVel.Utility.GHttp.HttpPost(AppConfig.ApiPostUrl + "infotracker/apphandleerrorinfo", param);
             }
             catch
             {
@@ -71,7 +71,7 @@ namespace BrileVel.Service
                 string authcode = Rand.Number(4);
                 string access_token = Md5Operation.Md5StringEncrypt(string.Format("{0}#{1}#{2}", email, authcode, AppConfig.AppSecret)).ToLower();
                 string param = string.Format("app_key={0}&access_token={1}&authcode={2}&device_num={3}&content={4}&email={5}&appidentifier={6}&deviceinfo={7}", AppConfig.AppKey, access_token, authcode, SystemInfo.deviceUniqueIdentifier, msg, email, AppConfig.AppIdentifier, DeviveInfo.ToJson());
-                temre = BrileVel.Utility.Utils.HttpPost(AppConfig.ApiPostUrl + "msg/add", param);
+                temre = BrileVel.Utility.GHttp.HttpPost(AppConfig.ApiPostUrl + "msg/add", param);
             }
             catch
             {
@@ -89,7 +89,7 @@ namespace BrileVel.Service
                 string authcode = Rand.Number(4);
                 string access_token = Md5Operation.Md5StringEncrypt(string.Format("{0}#{1}#{2}", AppConfig.AppIdentifier, authcode, AppConfig.AppSecret));
                 string param = string.Format("app_key={0}&appidentifier={1}&authcode={2}&access_token={3}&password={4}&deviceinfo={5}", AppConfig.AppKey, AppConfig.AppIdentifier, authcode, access_token, password, DeviveInfo.ToJson());
-                temre = BrileVel.Utility.Utils.HttpPost(AppConfig.ApiPostUrl + "auth/magiccardcode", param);
+                temre = BrileVel.Utility.GHttp.HttpPost(AppConfig.ApiPostUrl + "auth/magiccardcode", param);
                 Debug.Log(temre);
             }
             catch

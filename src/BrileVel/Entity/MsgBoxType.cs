@@ -1,0 +1,9 @@
+namespace BrileVel.Entity
+{
+    public enum MsgBoxType
+    {
+        none,
+        onebutton,
+        twobutton
+    }
+}

@@ -184,9 +184,8 @@ public class GalleryController : MonoBehaviour
     /// </summary>
     private void ImageSaved()
     {
-        // The message shows only while the counter is negative, so the starting value decides how
-        // many saves show it.
-        if (shotTipsShowCount < 0)
+        // The message shows for the first save of a run only.
+        if (shotTipsShowCount < 1)
         {//保持图片成功，当次启动过程只提示一次。
             MsgBox.ShowMsg(MsgBoxType.onebutton, 1, "信息提示", "您的创意合影已经保存到您的手机相册！您可以到您的相册选择您的创意合影分享到微信或微博！", null, null);
         }
@@ -223,7 +222,7 @@ public class GalleryController : MonoBehaviour
         // photos pageCount is 0 and pageCurrent stays 1.
         if (pageCurrent > pageCount && pageCurrent > 1)
         {
-            pageCurrent = pageCount;
+            pageCurrent = Math.Max(pageCount, 1);
         }
     }
     /// <summary>

@@ -116,6 +116,7 @@ public class UITweener : MonoBehaviour
     {
         if (direction == 0) return;
         tweenFactor = Mathf.Clamp01(tweenFactor + direction * (duration <= 0 ? 1f : Time.deltaTime / duration));
+        if (tweenFactor < 1e-4f || tweenFactor > 1f - 1e-4f) tweenFactor = Mathf.Round(tweenFactor);
         Sample(tweenFactor);
         if (tweenFactor > 0f && tweenFactor < 1f) return;
         direction = 0;

@@ -253,6 +253,7 @@ public static class Scenes
             Slide(Button("Btn_" + actions[i], ui.BtnAction, ui, actions[i], 0, 15), new Vector3(0, 15, 0), new Vector3(-80 * (i + 1), 15, 0));
 
         ui.UI_InfoPanel = Panel("Panel_Info", root, false).gameObject;
+        Button("Btn_CloseInfo", ui.UI_InfoPanel, ui, "SwitchShowIntro");
         Obj("InfoImages", ui.UI_InfoPanel).AddComponent<UIDragScrollView>();
         var info = Obj("InfoLanage", ui.UI_InfoPanel);
         info.AddComponent<UIDragScrollView>();

@@ -96,8 +96,6 @@ namespace UnityEngine
             var q = System.Numerics.Quaternion.CreateFromRotationMatrix(m);
             return new Quaternion(q.X, q.Y, q.Z, q.W);
         }
-        public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
-        public static float Angle(Quaternion a, Quaternion b) { return (float)(Math.Acos(Math.Min(Math.Abs(Dot(a, b)), 1f)) * 2 * Mathf.Rad2Deg); }
         public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
         {
             var q = System.Numerics.Quaternion.Slerp(new System.Numerics.Quaternion(a.x, a.y, a.z, a.w), new System.Numerics.Quaternion(b.x, b.y, b.z, b.w), Mathf.Clamp01(t));

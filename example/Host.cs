@@ -22,6 +22,8 @@ public static class Host
         while ((line = Console.ReadLine()) != null)
         {
             Console.WriteLine("> " + line);
+            int comment = line.IndexOf(" #");
+            if (comment >= 0) line = line.Substring(0, comment);
             if (line.Trim() == "quit") break;
             try { Run(line); }
             catch (Exception e) { Console.WriteLine("error: " + e.Message); }
@@ -108,7 +110,7 @@ public static class Host
         Input.touches = new[] { Finger(0, TouchPhase.Moved, center + new Vector2(dx, dy), new Vector2(dx, dy)) };
         Input.Axes["Mouse X"] = dx / 10f;
         Input.Axes["Mouse Y"] = dy / 10f;
-        if (Current.TrackerObject != null) Current.TrackerObject.SendMessage("OnDrag", new DragGesture { Selection = Current.TrackerObject, DeltaMove = new Vector2(dx, dy) });
+        if (Current.TrackerObject != null) Current.TrackerObject.SendMessage("OnDrag", new DragGesture { Selection = Current.TrackerObject, });
     }
 
     static void Pan(float dx, float dy)
@@ -145,7 +147,7 @@ public static class Host
     static void Tap(string name, int count)
     {
         var selection = name == "-" ? null : Need(name);
-        var gesture = new TapGesture { Selection = selection, Taps = count };
+        var gesture = new TapGesture { Selection = selection };
         string message = count >= 3 ? "OnThreeTap" : count == 2 ? "OnDoubleTap" : "OnTap";
         var controller = GameObject.Find("SenceController");
         if (controller != null) controller.SendMessage(message, gesture);
@@ -164,14 +166,14 @@ public static class Host
     {
         var s = new StringBuilder();
         s.AppendLine("scene: " + Application.loadedLevelName);
-        foreach (var go in Engine.All.Where(g => g.activeInHierarchy))
+        foreach (var go in Engine.All.Where(Visible))
         {
             string path = PathOf(go);
             foreach (var c in go.GetComponents<Component>())
             {
                 if (c is Behaviour && !((Behaviour)c).enabled) continue;
                 if (c is UILabel) s.AppendLine("label " + path + ": " + ((UILabel)c).text.Replace("\n", "\\n"));
-                else if (c is UISprite) s.AppendLine("sprite " + path + ": " + ((UISprite)c).spriteName + (go.transform.localScale.x == 0 ? " (scale 0)" : ""));
+                else if (c is UISprite) s.AppendLine("sprite " + path + ": " + ((UISprite)c).spriteName);
                 else if (c is UITexture) s.AppendLine("texture " + path + ": " + Describe((UITexture)c));
                 else if (c is UIInput) s.AppendLine("input " + path + ": " + ((UIInput)c).value);
                 else if (c is UIPanel) s.AppendLine("panel " + path + ": alpha " + ((UIPanel)c).alpha);
@@ -191,6 +193,14 @@ public static class Host
         }
         s.AppendLine("tracker: " + Current.TrackerType);
         return s.ToString();
+    }
+
+    // active, and not scaled to nothing
+    static bool Visible(GameObject go)
+    {
+        for (var t = go.transform; t != null; t = t.parent)
+            if (t.localScale.x == 0 || t.localScale.y == 0) return false;
+        return go.activeInHierarchy;
     }
 
     static string Describe(UITexture t)

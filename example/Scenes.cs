@@ -170,6 +170,7 @@ public static class Scenes
         Label("Gallery_PageNumbers", box);
         Sprite("Sprite_Box_NoPhotos", root, "暂无照片").transform.localScale = Vector3.zero;
         var view = Panel("Panel_PhotoViewContainer", root).gameObject;
+        view.transform.localScale = Vector3.zero;
         Obj("PhotoView_Shot", view).AddComponent<UITexture>();
         Label("PhotoView_PageNumber", view);
         var controls = Obj("PhotoView_Controls", view);
@@ -179,7 +180,9 @@ public static class Scenes
         share.GetComponent<UIPanel>().alpha = 0;
         foreach (var name in new[] { "PhotoView_ShareSaveToAlbumBtn", "PhotoView_ShareToQQ", "PhotoView_ShareToWeiXin", "PhotoView_ShareToWeiXinCircle", "PhotoView_ShareToSina", "PhotoView_ShareToEmail", "PhotoView_ShareToSMS" })
             Button(name, share, null, null);
-        Obj("KongBai_Texture", root).AddComponent<UITexture>().mainTexture = new Texture2D(4, 4);
+        var blank = Obj("KongBai_Texture", root);
+        blank.AddComponent<UITexture>().mainTexture = new Texture2D(4, 4);
+        blank.transform.localScale = Vector3.zero;
         gallery.waterMark = Sprite("WaterMark", view, "watermark").gameObject;
         gallery.waterMark.SetActive(false);
         gallery.prevewObjs = new[] { controls };

@@ -20,9 +20,11 @@ public class ArTests
         return app;
     }
 
+    static readonly Vector3 Forward = new Vector3(0, 0, 1);
+
     static bool Same(Quaternion a, Quaternion b)
     {
-        return Vector3.Distance(a * Vector3.forward, b * Vector3.forward) < 1e-3f && Vector3.Distance(a * Vector3.up, b * Vector3.up) < 1e-3f;
+        return Vector3.Distance(a * Forward, b * Forward) < 1e-3f && Vector3.Distance(a * Vector3.up, b * Vector3.up) < 1e-3f;
     }
 
     static TrackerObjectManager Model { get { return Current.TrackerObject.GetComponent<TrackerObjectManager>(); } }
@@ -302,7 +304,7 @@ public class ArTests
             app.Do("see ImageTarget_3", "wait 0.1");
             var label = App.Find("Model_3(Clone)/Label").transform;
             Vector3 toCamera = (Camera.main.transform.position - label.position).normalized;
-            Assert.True(Vector3.Distance(label.rotation * Vector3.forward, toCamera) < 1e-3f);
+            Assert.True(Vector3.Distance(label.rotation * Forward, toCamera) < 1e-3f);
             Assert.False(Engine.RevertBackfacing.Value);
         }
     }

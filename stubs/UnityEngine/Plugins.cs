@@ -8,7 +8,7 @@ using UnityEngine;
 
 public class iTween : MonoBehaviour
 {
-    public enum EaseType { linear, easeOutBounce }
+    public enum EaseType { easeOutBounce }
 
     private Vector3? scaleTo;
     private Quaternion fromRotation, toRotation;
@@ -73,20 +73,13 @@ public class Gesture
 
 public enum ContinuousGesturePhase { None, Started, Updated, Ended }
 
-public class TapGesture : Gesture
-{
-    public int Taps = 1;
-}
+public class TapGesture : Gesture { }
 
-public class DragGesture : Gesture
-{
-    public Vector2 DeltaMove;
-}
+public class DragGesture : Gesture { }
 
 public class PinchGesture : Gesture
 {
     public ContinuousGesturePhase Phase;
-    public float Delta;
 }
 
 public class ScreenshotManager : MonoBehaviour

@@ -117,7 +117,7 @@ namespace UnityEngine
             else writer.WritePng(pixels, width, height, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, stream);
             return stream.ToArray();
         }
-        public bool LoadImage(byte[] data)
+        internal bool LoadImage(byte[] data)
         {
             var image = StbImageSharp.ImageResult.FromMemory(data, StbImageSharp.ColorComponents.RedGreenBlueAlpha);
             width = image.Width; height = image.Height; pixels = image.Data;
@@ -128,13 +128,12 @@ namespace UnityEngine
     // loads file:// addresses at once
     public class WWW : YieldInstruction, IDisposable
     {
-        public byte[] bytes { get; private set; }
-        public string error { get; private set; }
+        private byte[] bytes;
         public bool isDone { get { return true; } }
         public WWW(string url)
         {
             try { bytes = File.ReadAllBytes("/" + url.Substring("file://".Length).TrimStart('/')); }
-            catch (Exception e) { error = e.Message; }
+            catch (IOException) { }
         }
         public Texture2D texture
         {

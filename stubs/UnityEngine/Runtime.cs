@@ -11,9 +11,9 @@ using System.Text.Json;
 namespace UnityEngine
 {
     public enum RuntimePlatform { OSXEditor, WindowsEditor, LinuxEditor, OSXPlayer, WindowsPlayer, LinuxPlayer, IPhonePlayer, Android }
-    public enum KeyCode { None, Escape, Space, Return }
+    public enum KeyCode { None, Escape }
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-    public enum TextureFormat { RGB24, RGBA32 }
+    public enum TextureFormat { RGB24 }
 
     public static class Application
     {

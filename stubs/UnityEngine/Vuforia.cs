@@ -21,7 +21,6 @@ namespace Vuforia
         private List<ITrackableEventHandler> handlers = new List<ITrackableEventHandler>();
 
         public string TrackableName { get { return mTrackableName; } }
-        public Status CurrentStatus { get { return status; } }
         public void RegisterTrackableEventHandler(ITrackableEventHandler handler) { handlers.Add(handler); }
 
         // the host's call when the camera finds or loses this target

@@ -10,7 +10,7 @@ using Xunit;
 // Jobs 8-14, 19, 23, 24: the AR scene.
 public class ArTests
 {
-    static App Ar(bool profile = true, System.Action<MainArUIController> setup = null)
+    static App Ar(bool profile = false, System.Action<MainArUIController> setup = null)
     {
         var app = new App(online: false);
         if (profile) ArUtils.SaveAppProfile(new MyAppProfile { Logincount = 1, Password = "1234" });
@@ -60,7 +60,7 @@ public class ArTests
     [Fact]
     public void TheTrialShowsTwoCardsAndTheThirdAsksToVerify()
     {
-        using (var app = Ar(profile: false))
+        using (var app = Ar())
         {
             app.Do("see ImageTarget_1", "see ImageTarget_2", "wait 0.1");
             Assert.Null(app.Box);
@@ -74,7 +74,7 @@ public class ArTests
             app.Do("wait 2.5");
             Assert.Equal("3.LoginByAuthCodeByInput", app.Scene);
         }
-        using (var app = Ar())
+        using (var app = Ar(profile: true))
         {
             app.Do("see ImageTarget_1", "see ImageTarget_2", "see ImageTarget_3", "wait 0.1");
             Assert.Null(app.Box);
@@ -301,8 +301,8 @@ public class ArTests
     {
         using (var app = Ar())
         {
-            app.Do("see ImageTarget_3", "wait 0.1");
-            var label = App.Find("Model_3(Clone)/Label").transform;
+            app.Do("see ImageTarget_1", "wait 0.1");
+            var label = App.Find("Model_1(Clone)/Label").transform;
             Vector3 toCamera = (Camera.main.transform.position - label.position).normalized;
             Assert.True(Vector3.Distance(label.rotation * Forward, toCamera) < 1e-3f);
             Assert.False(Engine.RevertBackfacing.Value);

@@ -18,7 +18,7 @@ namespace BrileVel.Utility
         // 是否纯数字，空串不是
         public static bool IsNumericString(string str)
         {
-            return !string.IsNullOrEmpty(str) && str.All(char.IsDigit);
+            return !string.IsNullOrEmpty(str) && str.All(c => c >= '0' && c <= '9');
         }
         // 截取前length个字符，截断时追加tail
         public static string GetSubString(string str, int length, string tail)

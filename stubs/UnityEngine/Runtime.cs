@@ -59,7 +59,9 @@ namespace UnityEngine
         }
         private static void Set(string key, object value)
         {
-            Prefs[key] = JsonSerializer.SerializeToElement(value);
+            JsonElement old, element = JsonSerializer.SerializeToElement(value);
+            if (Prefs.TryGetValue(key, out old) && old.GetRawText() == element.GetRawText()) return;
+            Prefs[key] = element;
             Save();
         }
         public static void Save() { File.WriteAllText(FilePath, JsonSerializer.Serialize(Prefs)); }

@@ -22,10 +22,7 @@ public sealed class App : IDisposable
     {
         Data = data ?? Path.Combine(Path.GetTempPath(), "arcards-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(Data);
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
+        int port = FreePort();
         if (online)
         {
             var settings = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "appinfo.json"))).AsObject();
@@ -37,6 +34,15 @@ public sealed class App : IDisposable
         }
         Engine.Output = Log.Add;
         Host.Boot("http://127.0.0.1:" + port + "/v1/", Data);
+    }
+
+    public static int FreePort()
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        return port;
     }
 
     public string ServerLogPath { get { return Path.Combine(Data, "server-log.txt"); } }

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using BrileVel.Configuration;
 using BrileVel.Entity;
@@ -79,7 +78,7 @@ public class ServiceTests
             Assert.Contains("\"code\":\"1001\"", GHttp.HttpPost(BrileVel.Configuration.AppConfig.ApiPostUrl + "status/appinfo", "app_key=x"));
 
             var listener = new HttpListener();
-            int port = FreePort();
+            int port = App.FreePort();
             listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
             listener.Start();
             var body = new byte[5000];
@@ -98,20 +97,11 @@ public class ServiceTests
             Assert.Equal(5000, down.max_size);
             Assert.Equal(5000, new FileInfo(saved).Length);
 
-            var failing = new GHttpDown("http://127.0.0.1:" + FreePort() + "/none", Path.Combine(app.Data, "none.bin"));
+            var failing = new GHttpDown("http://127.0.0.1:" + App.FreePort() + "/none", Path.Combine(app.Data, "none.bin"));
             for (int i = 0; i < 200 && !failing.error; i++) Thread.Sleep(50);
             Assert.True(failing.error);
             Assert.False(failing.finishDown);
         }
-    }
-
-    static int FreePort()
-    {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        return port;
     }
 
     [Fact]

@@ -105,7 +105,6 @@ namespace UnityEngine
             {
                 asyncFrames++;
                 if (pendingAsync.progress < 0.9f) pendingAsync.progress = Math.Min(0.9f, asyncFrames * 0.1f);
-                if (asyncFrames >= 9) pendingAsync.progress = 0.9f;
                 if (pendingAsync.progress >= 0.9f && pendingAsync.allowSceneActivation && pendingLevel == null)
                 {
                     pendingAsync.progress = 1f;

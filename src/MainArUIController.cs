@@ -472,7 +472,8 @@ public class MainArUIController : MonoBehaviour
             Vuforia.CameraDevice.Instance.SetFocusMode(Vuforia.CameraDevice.FocusMode.FOCUS_MODE_NORMAL);
             return;
         }
-        if (Configuration.Current.TrackerType == Configuration.TargetTrackerType.AtTarget)
+        bool atTarget = Configuration.Current.TrackerType == Configuration.TargetTrackerType.AtTarget;
+        if (atTarget)
         {
           // The target number is saved before the tracked object is destroyed, because RefreshTwo
           // runs 0.5 s later and needs it to find the matching handler.
@@ -480,7 +481,7 @@ public class MainArUIController : MonoBehaviour
         }
         GameObject.FindGameObjectWithTag("TrackerObject").GetComponent<DestroyScript>().DestroyGameObject();
 
-        if (Configuration.Current.TrackerType == Configuration.TargetTrackerType.AtTarget)
+        if (atTarget)
         {
             // The delay lets the destroy finish before the matching handler is flagged to rebuild.
             Invoke("RefreshTwo", 0.5f);

@@ -52,7 +52,15 @@ public class ArTests
             var before = Current.TrackerObject;
             app.Do("click Btn_Refresh", "wait 0.7");
             Assert.True(before == null);
-            Assert.Equal("Model_2(Clone)", Current.TrackerObject.name);
+            var rebuilt = Current.TrackerObject;
+            Assert.False(rebuilt == null);
+            Assert.Equal("ImageTarget_2", rebuilt.transform.parent.name);
+            Assert.Equal(TargetTrackerType.AtTarget, Current.TrackerType);
+            app.Do("drag 30 0");
+            Assert.Equal(358f, rebuilt.transform.eulerAngles.y, 1);
+            app.Do("click Btn_Refresh", "wait 0.7");
+            Assert.True(rebuilt == null);
+            Assert.False(Current.TrackerObject == null);
             app.NoErrors();
         }
     }

@@ -46,6 +46,7 @@ namespace Vuforia
             if (isRefresh)
             {
                 BrileVel.Configuration.Current.ImageTargetNum = this.imageTargetNum;
+                BrileVel.Configuration.Current.TrackerType = BrileVel.Configuration.TargetTrackerType.AtTarget;
                 this.OnTrackingFound();
                 isRefresh = false;
             }

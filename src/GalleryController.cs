@@ -170,6 +170,10 @@ public class GalleryController : MonoBehaviour
 		// empty.
 		ScreenshotManager.ImageFinishedSaving += ImageSaved;
     }
+    private void OnDestroy()
+    {
+        ScreenshotManager.ImageFinishedSaving -= ImageSaved;
+    }
     /// <summary>
     /// 暂无照片处理
     /// </summary>
@@ -490,6 +494,8 @@ public class GalleryController : MonoBehaviour
         yield return new WaitForEndOfFrame();
         int width = Screen.width;
         int height = Screen.height;
+        // The previous capture is released before a new one is made.
+        if (shareTex != null) Destroy(shareTex);
         shareTex = new Texture2D(width, height, TextureFormat.RGB24, false);
         shareTex.ReadPixels(new Rect(0, 0, width, height), 0, 0, false);
         shareTex.Apply();

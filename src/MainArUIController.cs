@@ -207,9 +207,8 @@ public class MainArUIController : MonoBehaviour
 
         AudioSource audioSource = Configuration.Current.TrackerObject.GetComponent<TrackerObjectManager>().voiceSource;
         Configuration.Current.IsVoicePlayed = audioSource.isPlaying;
-        // audioSource_learn is read here without the null check used above, so a missing
-        // voiceLearn throws at this line. While the learn clip plays, the narration is paused.
-        if (audioSource_learn.isPlaying)
+        // While the learn clip plays, the narration is paused; without a learn clip it toggles on.
+        if (audioSource_learn != null && audioSource_learn.isPlaying)
         {
             audioSource.Pause();
             Configuration.Current.IsVoicePlayed = false;
@@ -258,9 +257,8 @@ public class MainArUIController : MonoBehaviour
 
     public IEnumerator SaveAssetImage()
     {
-        byte[] bytes = screenShotImg.EncodeToPNG();
-        // Writes PNG-encoded bytes under a .jpg name in persistent storage, using a random
-        // time-based name.
+        byte[] bytes = screenShotImg.EncodeToJPG();
+        // Writes JPG-encoded bytes in persistent storage, using a random time-based name.
         string path = Application.persistentDataPath + "/" + Rand.RamTime() + ".jpg";
         System.IO.File.WriteAllBytes(path, bytes);
 
@@ -289,6 +287,8 @@ public class MainArUIController : MonoBehaviour
     {
         // -----------------------  ShotContainer 全屏截图 -----------------------
         Rect captureRect = new Rect(0, 0, Screen.width, Screen.height);
+        // The previous capture is released before a new one is made.
+        if (screenShotImg != null) Destroy(screenShotImg);
         screenShotImg = new Texture2D((int)captureRect.width, (int)captureRect.height, TextureFormat.RGB24, false);
         // ReadPixels must run after rendering finishes, so it waits for the end of the frame
         // before reading the back buffer.
@@ -299,8 +299,8 @@ public class MainArUIController : MonoBehaviour
             screenShotImg.Apply();
             ShotContainer.transform.Find("ShotShow").GetComponent<UITexture>().mainTexture = screenShotImg;
             ShotContainer.SetActive(true);
-            // Pauses audio and the camera half a second after the preview appears; PlayVoice
-            // restarts both when the preview is closed.
+            // Pauses audio and the camera half a second after the preview appears, unless it has
+            // been closed by then; PlayVoice restarts both when the preview is closed.
             StartCoroutine(PauseVoice(0.5f));
             GalleryUtils.SavePhoto(screenShotImg.EncodeToJPG());
         }
@@ -373,6 +373,7 @@ public class MainArUIController : MonoBehaviour
     private IEnumerator PauseVoice(float WaitTime) 
     {
         yield return new WaitForSeconds(WaitTime);
+        if (!ShotContainer.activeSelf) yield break;
         AudioListener.pause = true;
         Vuforia.CameraDevice.Instance.Stop();
     }

@@ -36,7 +36,7 @@ public class MenuUIController : MonoBehaviour
                     Configuration.Current.AppLatestVersion != string.Empty &&
                     Configuration.Current.AppLatestDownLink != string.Empty &&
                     code == "0" &&
-                    string.Compare(Configuration.Current.AppLatestVersion, Configuration.AppConfig.AppVersion) > 0 &&
+                    new System.Version(Configuration.Current.AppLatestVersion) > new System.Version(Configuration.AppConfig.AppVersion) &&
                     Utils.InArray(Configuration.AppConfig.AppVersion, ignoreVers) == false)
                 {
                     Configuration.Current.IsUpdateTiped = true;

@@ -129,6 +129,12 @@ public class MsgBox : MonoBehaviour
             }
             else if (MsgwithInt[priority].word != word)
             {
+                MsgwithInt[priority].boxtype = type;
+                MsgwithInt[priority].title = title;
+                MsgwithInt[priority].sureword = null;
+                MsgwithInt[priority].cancelword = null;
+                MsgwithInt[priority].Function1 = function1;
+                MsgwithInt[priority].Function2 = function2;
                 MsgwithInt[priority].word = word;
             }
         }
@@ -179,6 +185,8 @@ public class MsgBox : MonoBehaviour
             }
             else if (MsgwithInt[priority].word != word)
             {
+                MsgwithInt[priority].boxtype = type;
+                MsgwithInt[priority].title = title;
                 MsgwithInt[priority].sureword = sureword;
                 MsgwithInt[priority].cancelword = cancelword;
                 MsgwithInt[priority].Function1 = function1;

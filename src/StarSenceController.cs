@@ -61,10 +61,10 @@ public class StarSenceController : MonoBehaviour {
                 var ignoreVers = jData["result"]["data"]["ignorevers"].ToString().Trim();
                 Current.AppLatestVersion = jData["result"]["data"]["version"].ToString().Trim();
                 Current.AppLatestDownLink = jData["result"]["data"]["downlink"].ToString().Trim();
-                // Versions are compared as plain strings, so "1.10" sorts before "1.9". The prompt
-                // shows at most once per run, because of IsUpdateTiped.
+                // Versions are compared part by part as numbers, so "1.10" is newer than "1.9". The
+                // prompt shows at most once per run, because of IsUpdateTiped.
                 if (!Current.IsUpdateTiped && Current.AppLatestVersion != string.Empty && Current.AppLatestDownLink != string.Empty
-                    && code == "0" && string.Compare(Current.AppLatestVersion, AppConfig.AppVersion) > 0 && !Utils.InArray(AppConfig.AppVersion, ignoreVers)) {
+                    && code == "0" && new System.Version(Current.AppLatestVersion) > new System.Version(AppConfig.AppVersion) && !Utils.InArray(AppConfig.AppVersion, ignoreVers)) {
                     Current.IsUpdateTiped = true;
                     // A mustupdate value of "1" picks the box type with no "not now" choice; any
                     // other value allows the user to skip.
@@ -212,8 +212,10 @@ public class StarSenceController : MonoBehaviour {
                     firstClick = false;
                 } else {
                     // During the intro, back does nothing.
-                    if (Panel_YDY.gameObject.activeSelf)
+                    if (Panel_YDY.gameObject.activeSelf) {
+                        firstClick = false;
                         return;
+                    }
                     TipsQuitApp.GetComponent<UISprite>().enabled = true;
                     StartCoroutine("HideTipTexTure");
                 }

@@ -34,7 +34,7 @@ public class StartUpToARSence : MonoBehaviour {
                 Current.AppLatestVersion = jData["result"]["data"]["version"].ToString().Trim();
                 Current.AppLatestDownLink = jData["result"]["data"]["downlink"].ToString().Trim();
                 if (!Current.IsUpdateTiped && Current.AppLatestVersion != string.Empty && Current.AppLatestDownLink != string.Empty
-                    && code == "0" && string.Compare(Current.AppLatestVersion, AppConfig.AppVersion) > 0 
+                    && code == "0" && new System.Version(Current.AppLatestVersion) > new System.Version(AppConfig.AppVersion) 
                     && !Utils.InArray(AppConfig.AppVersion, ignoreVers)) {
                     Current.IsUpdateTiped = true;
                     MsgBox.ShowMsg(jData["result"]["data"]["mustupdate"].ToString().Trim() == "1" ? MsgBoxType.onebutton : MsgBoxType.twobutton,

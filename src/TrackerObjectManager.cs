@@ -149,14 +149,14 @@ public class TrackerObjectManager : MonoBehaviour {
                                     Vector2 deltaPos = touch.deltaPosition;
                                     float screenX = 0.5F * Screen.width;
                                     float screenY = 0.5F * Screen.height;
-                                    float valX = deltaPos.x / screenX;
+                                    float valX = deltaPos.x / screenY;
                                     float valY = deltaPos.y / screenY;
                                     Vector3 vectorToObj = pickedObject.position - Camera.main.transform.position;
                                     float distanceToObj = vectorToObj.magnitude;
                                     float fovRadian = Camera.main.fieldOfView * Mathf.Deg2Rad;
-                                    // Half the frustum height at the model's depth, so dragging
-                                    // across half the screen moves the model that far and it keeps
-                                    // up with the finger.
+                                    // Half the frustum height at the model's depth; both axes are
+                                    // measured in half screen heights, so the model keeps up with
+                                    // the finger.
                                     float unitHeight = distanceToObj * Mathf.Tan(fovRadian / 2F);
                                     Vector3 movement = new Vector3(unitHeight * valX, unitHeight * valY, 0);
                                     Vector3 rotatedMovement = Camera.main.transform.TransformDirection(movement);
@@ -176,9 +176,8 @@ public class TrackerObjectManager : MonoBehaviour {
                 tempOffCardMark = false;
             }
             else if (Current.TrackerType == TargetTrackerType.AtTarget && !tempOffCardMark) {//回滚到该模型出现时的rotationY
-                // Only rotation.y is passed, a quaternion part and not an angle, so the target is
-                // close to zero about y.
-                iTween.RotateTo(this.model, new Vector3(0, this.model.transform.rotation.y, 0), 0.5f);
+                // Turns back to the y angle recorded when the model went off the card.
+                iTween.RotateTo(this.model, new Vector3(0, this.rotation_y, 0), 0.5f);
                 tempOffCardMark = true;
 
             }

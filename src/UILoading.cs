@@ -28,6 +28,7 @@ public class UILoading : MonoBehaviour
     {
         Debug.Log("close loading:" + (load == null));
         IsInstance = false;
-        Destroy(load.gameObject);
+        if (load != null) Destroy(load.gameObject);
+        load = null;
     }
 }

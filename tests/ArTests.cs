@@ -179,6 +179,10 @@ public class ArTests
             Assert.Null(App.Find("ShotContainer"));
             Assert.False(AudioListener.pause);
             Assert.True(CameraDevice.Instance.Running);
+            // closed before the pause is due: the pause is dropped
+            app.Do("click Btn_TakePhoto", "wait 0.1", "click Btn_CloseShot", "wait 0.6");
+            Assert.False(AudioListener.pause);
+            Assert.True(CameraDevice.Instance.Running);
             app.NoErrors();
         }
     }
@@ -206,6 +210,10 @@ public class ArTests
             app.Do("click Btn_AutoRotate");
             Assert.False(Model.AutoRotate);
             Assert.True(Model.UpDownRotate);
+            // without a learn clip, the learn button turns the narration on
+            Model.voiceLearn = null;
+            app.Do("click Btn_StudyWord");
+            Assert.True(Model.voiceSource.isPlaying);
         }
     }
 

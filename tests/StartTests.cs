@@ -45,7 +45,8 @@ public class StartTests
             app.Do("click ButtonCancel", "wait 1");
             Assert.Equal(Login, app.Scene);
         }
-        using (var app = new App(edit: a => { a["version"] = "2.1.0"; a["mustupdate"] = "1"; }))
+        // 10.0.0 sorts before 2.0.0 as a string but is newer
+        using (var app = new App(edit: a => { a["version"] = "10.0.0"; a["mustupdate"] = "1"; }))
         {
             app.Do("wait 1.5");
             Assert.False(app.Box.ButtonCancel.activeSelf);
@@ -88,6 +89,20 @@ public class StartTests
             app.Do("wait 4");
             Assert.Null(app.Box);
             app.NoErrors();
+        }
+        using (var app = new App(edit: a => a["version"] = "10.0.0"))
+        {
+            app.Open("2.MenuSence");
+            app.Do("wait 1.2");
+            Assert.Equal("更新提示", app.Box.Title.text);
+        }
+        using (var app = new App(edit: a => a["version"] = "10.0.0"))
+        {
+            app.Open("2.MenuSence");
+            app.Do("wait 0.1");
+            App.Get<StarSenceController>("SenceController").StopCoroutine("GetHttpInfo");
+            app.Do("wait 3.2");
+            Assert.Equal("更新提示", app.Box.Title.text);
         }
     }
 

@@ -82,20 +82,47 @@ public class ServiceTests
             listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
             listener.Start();
             var body = new byte[5000];
+            int slowRequests = 0;
+            var release = new ManualResetEvent(false);
             new Thread(() =>
             {
-                var context = listener.GetContext();
-                context.Response.ContentLength64 = body.Length;
-                context.Response.OutputStream.Write(body, 0, body.Length);
-                context.Response.Close();
+                while (true)
+                {
+                    HttpListenerContext context;
+                    try { context = listener.GetContext(); } catch { return; }
+                    string path = context.Request.Url.AbsolutePath;
+                    context.Response.ContentLength64 = body.Length;
+                    // "/slow" sends half and stalls until released
+                    if (path == "/slow") Interlocked.Increment(ref slowRequests);
+                    ThreadPool.QueueUserWorkItem(_ =>
+                    {
+                        try
+                        {
+                            context.Response.OutputStream.Write(body, 0, path == "/slow" ? 2500 : body.Length);
+                            if (path == "/slow") { release.WaitOne(5000); context.Response.Abort(); }
+                            else context.Response.Close();
+                        }
+                        catch { }
+                    });
+                }
             }) { IsBackground = true }.Start();
             string saved = Path.Combine(app.Data, "down.bin");
             var down = new GHttpDown("http://127.0.0.1:" + port + "/file", saved);
             for (int i = 0; i < 100 && !down.finishDown && !down.error; i++) Thread.Sleep(50);
-            listener.Stop();
             Assert.True(down.finishDown);
             Assert.Equal(5000, down.max_size);
             Assert.Equal(5000, new FileInfo(saved).Length);
+
+            // a cancelled download is not started again
+            var slow = new GHttpDown("http://127.0.0.1:" + port + "/slow", Path.Combine(app.Data, "slow.bin"));
+            for (int i = 0; i < 100 && slow.down_size == 0; i++) Thread.Sleep(50);
+            slow.webClient_Cancel();
+            Thread.Sleep(300);
+            release.Set();
+            Thread.Sleep(700);
+            Assert.Equal(1, slowRequests);
+            Assert.False(slow.finishDown || slow.error);
+            listener.Stop();
 
             var failing = new GHttpDown("http://127.0.0.1:" + App.FreePort() + "/none", Path.Combine(app.Data, "none.bin"));
             for (int i = 0; i < 200 && !failing.error; i++) Thread.Sleep(50);

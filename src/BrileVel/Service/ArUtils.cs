@@ -53,7 +53,7 @@ namespace BrileVel.Service
             {
                 string authcode = Rand.Number(4);
                 string access_token = Md5Operation.Md5StringEncrypt(string.Format("{0}#{1}#{2}", AppConfig.AppIdentifier, authcode, AppConfig.AppSecret));
-                string param = string.Format("app_key={0}&appidentifier={1}&authcode={2}&access_token={3}&appversion={4}&deviceinfo={5}&error={6}", AppConfig.AppKey, AppConfig.AppIdentifier, authcode, access_token, AppConfig.AppVersion, DeviveInfo.ToJson(), errTitle + "__" + ex.ToString());
+                string param = string.Format("app_key={0}&appidentifier={1}&authcode={2}&access_token={3}&appversion={4}&deviceinfo={5}&error={6}", AppConfig.AppKey, AppConfig.AppIdentifier, authcode, access_token, AppConfig.AppVersion, DeviveInfo.ToJson(), System.Uri.EscapeDataString(errTitle + "__" + ex.ToString()));
                 temre = BrileVel.Utility.GHttp.HttpPost(AppConfig.ApiPostUrl + "infotracker/apphandleerrorinfo", param);
             }
             catch
@@ -70,7 +70,7 @@ namespace BrileVel.Service
             {
                 string authcode = Rand.Number(4);
                 string access_token = Md5Operation.Md5StringEncrypt(string.Format("{0}#{1}#{2}", email, authcode, AppConfig.AppSecret)).ToLower();
-                string param = string.Format("app_key={0}&access_token={1}&authcode={2}&device_num={3}&content={4}&email={5}&appidentifier={6}&deviceinfo={7}", AppConfig.AppKey, access_token, authcode, SystemInfo.deviceUniqueIdentifier, msg, email, AppConfig.AppIdentifier, DeviveInfo.ToJson());
+                string param = string.Format("app_key={0}&access_token={1}&authcode={2}&device_num={3}&content={4}&email={5}&appidentifier={6}&deviceinfo={7}", AppConfig.AppKey, access_token, authcode, SystemInfo.deviceUniqueIdentifier, System.Uri.EscapeDataString(msg), System.Uri.EscapeDataString(email), AppConfig.AppIdentifier, DeviveInfo.ToJson());
                 temre = BrileVel.Utility.GHttp.HttpPost(AppConfig.ApiPostUrl + "msg/add", param);
             }
             catch

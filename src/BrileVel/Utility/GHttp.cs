@@ -8,8 +8,9 @@ namespace BrileVel.Utility{
 	{
 		public static string getStrByUrl(string url)
 		{
-			WebClient client = new WebClient();
-			return client.DownloadString(url);
+			using (WebClient client = new WebClient()) {
+				return client.DownloadString(url);
+			}
 		}
 		public static string QuestServer(string _url)
 		{
@@ -21,15 +22,17 @@ namespace BrileVel.Utility{
 		
 		public static string HttpPost(string url, string data)
 		{
-			WebClient client = new WebClient { Encoding = Encoding.UTF8 };
-			client.Headers.Add("Content-Type", "application/x-www-form-urlencoded");
-			string respStr = client.UploadString(url, data);
-			return respStr;
+			using (WebClient client = new WebClient { Encoding = Encoding.UTF8 }) {
+				client.Headers.Add("Content-Type", "application/x-www-form-urlencoded");
+				string respStr = client.UploadString(url, data);
+				return respStr;
+			}
 		}
 
 		public static byte[] getBytesByUrl(string url){
-			WebClient client = new WebClient();
-			return client.DownloadData(url);
+			using (WebClient client = new WebClient()) {
+				return client.DownloadData(url);
+			}
 		}
 
 		public static string GetMD5Hash(string input)

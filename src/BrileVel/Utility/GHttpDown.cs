@@ -27,6 +27,7 @@ namespace BrileVel.Utility
 		private int errorCount=0;
 		private void initWebClient(string url, string savePath){
 			try {
+				if (webClient != null) webClient.Dispose();
 				webClient = new WebClient();
 				webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(webClient_DownloadProgressChanged);
 				webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(webClient_DownloadFileCompleted);
@@ -62,7 +63,9 @@ namespace BrileVel.Utility
 		
 		private void webClient_DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
 		{
-			if (this.max_size == 0 || this.down_size != this.max_size) {
+			if (e.Cancelled) return;
+			// Without a content length the total is -1, so only an error counts as a failure.
+			if (e.Error != null || this.max_size == 0 || (this.max_size > 0 && this.down_size != this.max_size)) {
 				errorCount++;
 				if(errorCount>=10){
 					UnityEngine.Debug.Log("download error 2");

@@ -147,7 +147,6 @@ public class TrackerObjectManager : MonoBehaviour {
                                 // taken as a pinch.
                                 if ((Math.Abs(Math.Abs(centimters2) - Math.Abs(tempCentimters)) < 10)) {
                                     Vector2 deltaPos = touch.deltaPosition;
-                                    float screenX = 0.5F * Screen.width;
                                     float screenY = 0.5F * Screen.height;
                                     float valX = deltaPos.x / screenY;
                                     float valY = deltaPos.y / screenY;

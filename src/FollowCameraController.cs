@@ -60,13 +60,13 @@ public class FollowCameraController : MonoBehaviour {
 		{
 			// Returns toward the local origin and identity rotation relative to the parent.
 			mAugmentationObject.transform.localPosition = Vector3.Lerp(mAugmentationObject.transform.localPosition, 
-				new Vector3(0 ,0 ,0),
+				Vector3.zero,
 				Time.deltaTime * 5.0f);
 			mAugmentationObject.transform.localRotation = Quaternion.Slerp(mAugmentationObject.transform.localRotation,
 				Quaternion.identity,
 				Time.deltaTime * 5.0f);
 			
-			if ((Vector3.Distance(mAugmentationObject.transform.localPosition, new Vector3(0 ,0 ,0)) < 0.01f))
+			if ((Vector3.Distance(mAugmentationObject.transform.localPosition, Vector3.zero) < 0.01f))
 			{
 				mDoAnimationTo3D = false;
 			}

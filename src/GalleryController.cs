@@ -280,7 +280,7 @@ public class GalleryController : MonoBehaviour
         // The viewer is hidden here because it has to be active while FindUI runs, since
         // GameObject.Find only returns active objects.
         photoViewPanel.SetActive(false);
-        photoViewPanel.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+        photoViewPanel.transform.localScale = Vector3.one;
     }
     /// <summary>
     /// 查到所需UI对象并绑定所需事件
@@ -532,8 +532,7 @@ public class GalleryController : MonoBehaviour
         int startIndex = pageSize * (page_current - 1);
         int containerIndex = 0;
         Debug.Log(string.Format("RefreshGallery:photocount:{0}", photos.Count));
-        for (int photo_index = pageSize
-                    * (page_current - 1);
+        for (int photo_index = startIndex;
                 photo_index < startIndex + pageSize;
                 photo_index++)
         {

@@ -276,7 +276,7 @@ public class MainArUIController : MonoBehaviour
     {
         Configuration.Current.IsTakingPhoto = false;
         ShotContainer.SetActive(false);
-        ShotContainer.transform.localScale = new Vector3(1, 1, 1);
+        ShotContainer.transform.localScale = Vector3.one;
     }
 
     public void SaveScreenShot() {
@@ -334,7 +334,7 @@ public class MainArUIController : MonoBehaviour
     {
         ShotContainer.SetActive(false);
         PlayVoice();
-        ShotContainer.transform.localScale = new Vector3(1, 1, 1);
+        ShotContainer.transform.localScale = Vector3.one;
         Configuration.Current.IsTakingPhoto = false;
 
         // The saved-photo message shows only while the counter is below 1, and the counter

@@ -22,8 +22,7 @@ public class LanguageController : MonoBehaviour
         {
             // The handler is looked up in the tracked object's parents; infoNum chooses the
             // exhibit text.
-            int infonum = BrileVel.Configuration.Current.TrackerObject.GetComponentInParent<TrackableEventHandler_WithOFFCard>().infoNum;
-            LanguageState = infonum;
+            LanguageState = BrileVel.Configuration.Current.TrackerObject.GetComponentInParent<TrackableEventHandler_WithOFFCard>().infoNum;
             // Runs every frame while tracking, so the labels are set again even when the exhibit
             // hasn't changed.
             LanguageCNEN();

@@ -425,26 +425,26 @@ public class MainArUIController : MonoBehaviour
         }
        
         ShowIntroLogic();
-        UIDragScrollView[] uiSprites = UI_InfoPanel.GetComponentsInChildren<UIDragScrollView>(true);
+        UIDragScrollView[] dragScrollViews = UI_InfoPanel.GetComponentsInChildren<UIDragScrollView>(true);
 
-        foreach (UIDragScrollView uiSprite in uiSprites)
+        foreach (UIDragScrollView dragScrollView in dragScrollViews)
         {
             // Of the draggable children, only the one named "InfoLanage" stays visible. In its
             // first two scroll views, only the child named after the current language code is
             // shown.
-            uiSprite.gameObject.SetActive(false);
-            if (uiSprite.name == "InfoLanage")
+            dragScrollView.gameObject.SetActive(false);
+            if (dragScrollView.name == "InfoLanage")
             {
-                uiSprite.gameObject.SetActive(true);
-                StartController[] uiTFILanage1 = uiSprite.transform.GetComponentsInChildren<UIScrollView>(true)[0].gameObject.GetComponentsInChildren<StartController>(true);
-                foreach (StartController uiTFITemp in uiTFILanage1)
+                dragScrollView.gameObject.SetActive(true);
+                StartController[] languageItems1 = dragScrollView.transform.GetComponentsInChildren<UIScrollView>(true)[0].gameObject.GetComponentsInChildren<StartController>(true);
+                foreach (StartController languageItem in languageItems1)
                 {
-                    uiTFITemp.gameObject.SetActive(uiTFITemp.name == Configuration.Current.Language ? true : false);
+                    languageItem.gameObject.SetActive(languageItem.name == Configuration.Current.Language ? true : false);
                 }
-                StartController[] uiTFILanage2 = uiSprite.transform.GetComponentsInChildren<UIScrollView>(true)[1].gameObject.GetComponentsInChildren<StartController>(true);
-                foreach (StartController uiTFITemp in uiTFILanage2)
+                StartController[] languageItems2 = dragScrollView.transform.GetComponentsInChildren<UIScrollView>(true)[1].gameObject.GetComponentsInChildren<StartController>(true);
+                foreach (StartController languageItem in languageItems2)
                 {
-                    uiTFITemp.gameObject.SetActive(uiTFITemp.name == Configuration.Current.Language ? true : false);
+                    languageItem.gameObject.SetActive(languageItem.name == Configuration.Current.Language ? true : false);
                 }
             }
         }

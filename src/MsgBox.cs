@@ -51,19 +51,19 @@ public class MsgBox : MonoBehaviour
         IsInstance = false;
         if (MsgwithInt.Count > 0)
         {
-            int num = 0;
+            int priority = 0;
             foreach (int i in MsgwithInt.Keys)
             {
-                if (((num == 0) || (num > i)) && (num != i))
+                if (((priority == 0) || (priority > i)) && (priority != i))
                 {
-                    num = i;
+                    priority = i;
                 }
             }
-            if (MsgwithInt.ContainsKey(num))
+            if (MsgwithInt.ContainsKey(priority))
             {
-                MsgList msgList = MsgwithInt[num];
-                ShowMsg(msgList.boxtype, num, msgList.title, msgList.word, msgList.sureword, msgList.Function1, msgList.cancelword, msgList.Function2);
-                MsgwithInt.Remove(num);
+                MsgList msgList = MsgwithInt[priority];
+                ShowMsg(msgList.boxtype, priority, msgList.title, msgList.word, msgList.sureword, msgList.Function1, msgList.cancelword, msgList.Function2);
+                MsgwithInt.Remove(priority);
             }
         }
         Destroy(gameObject);

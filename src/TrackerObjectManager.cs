@@ -16,14 +16,14 @@ public class TrackerObjectManager : MonoBehaviour {
     private GameObject model;
     //关于上下左右滑动时的模型转动控制以及模型中心点的自动纠正
     //=================================================
-    private float tempMouseXh = 0.0f;
+    private float lastMouseX = 0.0f;
     //=================================================
 
     public float rotateSpeed = 100.0f;
     private Transform pickedObject;
-    private float tempCentimters;
+    private float lastTouchDistance;
     private bool pinching;
-    private float centimters;
+    private float lastPinchDistance;
     private float rotation_x;
     private float rotation_y;
     private float rotation_z;
@@ -70,7 +70,7 @@ public class TrackerObjectManager : MonoBehaviour {
                 if (Mathf.Abs(MouseX) >= Mathf.Abs(MouseY)) {//模型左右旋转
 
                     // Rotation is skipped when the axis value equals the one from the last frame.
-                    if (MouseX != tempMouseXh) {
+                    if (MouseX != lastMouseX) {
                         // The turn direction depends only on the sign of the drag; its size does
                         // not matter.
                         if (MouseX < 0) {
@@ -84,14 +84,14 @@ public class TrackerObjectManager : MonoBehaviour {
 
                         }
                     }
-                    tempMouseXh = MouseX;
+                    lastMouseX = MouseX;
                 }
             }
 
             else if (Current.TrackerType == TargetTrackerType.OffTarget) {
                 if (Mathf.Abs(MouseX) >= Mathf.Abs(MouseY)) {//模型左右旋转
 
-                    if (MouseX != tempMouseXh) {
+                    if (MouseX != lastMouseX) {
                         if (MouseX < 0) {
 
                             model.transform.Rotate(0, rotateSpeed * Time.deltaTime, 0, Space.Self);
@@ -102,7 +102,7 @@ public class TrackerObjectManager : MonoBehaviour {
 
                         }
                     }
-                    tempMouseXh = MouseX;
+                    lastMouseX = MouseX;
                 }
                 else {//模型上下旋转
                     // Up and down rotation works only off the card, and only when UpDownRotate is
@@ -135,7 +135,7 @@ public class TrackerObjectManager : MonoBehaviour {
                 if (Input.touchCount == 2) {
                     Vector2 pos = Input.GetTouch(0).position;
                     Vector2 pos2 = Input.GetTouch(1).position;
-                    float centimters2 = Vector2.Distance(pos, pos2);
+                    float touchDistance = Vector2.Distance(pos, pos2);
                     foreach (var touch in Input.touches) {
                         if (touch.phase == TouchPhase.Began) {
                             pickedObject = model.transform;
@@ -145,7 +145,7 @@ public class TrackerObjectManager : MonoBehaviour {
                                 // Pans only while the distance between the two fingers stays
                                 // within 10 pixels of the last frame; a change larger than that is
                                 // taken as a pinch.
-                                if ((Math.Abs(Math.Abs(centimters2) - Math.Abs(tempCentimters)) < 10)) {
+                                if ((Math.Abs(Math.Abs(touchDistance) - Math.Abs(lastTouchDistance)) < 10)) {
                                     Vector2 deltaPos = touch.deltaPosition;
                                     float screenY = 0.5F * Screen.height;
                                     float valX = deltaPos.x / screenY;
@@ -166,7 +166,7 @@ public class TrackerObjectManager : MonoBehaviour {
                             pickedObject = null;
                         }
                     }
-                    tempCentimters = centimters2;
+                    lastTouchDistance = touchDistance;
                 }
             }
             //关于初始化回滚
@@ -217,15 +217,15 @@ public class TrackerObjectManager : MonoBehaviour {
             if (pinching) {
                 Vector2 pos = Input.GetTouch(0).position;
                 Vector2 pos2 = Input.GetTouch(1).position;
-                float centimters2 = Vector2.Distance(pos, pos2);
+                float touchDistance = Vector2.Distance(pos, pos2);
                 // Each frame the scale grows or shrinks by deltaTime of itself, depending only on
                 // whether the fingers moved apart or together.
-                if (centimters2 > centimters) {
+                if (touchDistance > lastPinchDistance) {
                     model.transform.localScale += model.transform.localScale * Time.deltaTime;
                 } else {
                     model.transform.localScale -= model.transform.localScale * Time.deltaTime;
                 }
-                centimters = centimters2;
+                lastPinchDistance = touchDistance;
             }
         } else {
             if (pinching) {

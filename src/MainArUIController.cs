@@ -295,7 +295,7 @@ public class MainArUIController : MonoBehaviour
         yield return new WaitForEndOfFrame();
         try
         {
-            screenShotImg.ReadPixels(new Rect(0, 0, (int)captureRect.width, (int)captureRect.height), 0, 0, false);
+            screenShotImg.ReadPixels(new Rect(0, 0, captureRect.width, captureRect.height), 0, 0, false);
             screenShotImg.Apply();
             ShotContainer.transform.Find("ShotShow").GetComponent<UITexture>().mainTexture = screenShotImg;
             ShotContainer.SetActive(true);
@@ -439,12 +439,12 @@ public class MainArUIController : MonoBehaviour
                 StartController[] languageItems1 = dragScrollView.transform.GetComponentsInChildren<UIScrollView>(true)[0].gameObject.GetComponentsInChildren<StartController>(true);
                 foreach (StartController languageItem in languageItems1)
                 {
-                    languageItem.gameObject.SetActive(languageItem.name == Configuration.Current.Language ? true : false);
+                    languageItem.gameObject.SetActive(languageItem.name == Configuration.Current.Language);
                 }
                 StartController[] languageItems2 = dragScrollView.transform.GetComponentsInChildren<UIScrollView>(true)[1].gameObject.GetComponentsInChildren<StartController>(true);
                 foreach (StartController languageItem in languageItems2)
                 {
-                    languageItem.gameObject.SetActive(languageItem.name == Configuration.Current.Language ? true : false);
+                    languageItem.gameObject.SetActive(languageItem.name == Configuration.Current.Language);
                 }
             }
         }

@@ -43,12 +43,12 @@ public class StarSenceController : MonoBehaviour {
     }
     public bool deleAuth;
     private int validate;
-    private float voidaudio;
+    private float savedVolume;
     private void Start() {
         // The saved volume wins over the slider's value from the inspector; the slider's own value
         // is used only when nothing has been saved yet.
-        voidaudio = PlayerPrefs.GetFloat("VOIDAUDIO", BGVolume.value);
-        BGVolume.value = voidaudio;
+        savedVolume = PlayerPrefs.GetFloat("VOIDAUDIO", BGVolume.value);
+        BGVolume.value = savedVolume;
         StartCoroutine("GetHttpInfo");
     }
     private IEnumerator GetHttpInfo() {

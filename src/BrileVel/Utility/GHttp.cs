@@ -42,18 +42,17 @@ namespace BrileVel.Utility{
 			// Convert the input string to a byte array and compute the hash.
 			byte[] data = md5Hasher.ComputeHash(System.Text.Encoding.UTF8.GetBytes(input));
 
-			// Create a new Stringbuilder to collect the bytes
-			// and create a string.
-			string sBuilder = null;
+			// A string to collect the bytes in.
+			string hash = null;
 
 			// Loop through each byte of the hashed data 
 			// and format each one as a hexadecimal string.
 			for (int i = 0; i < data.Length; i++)
 			{
-				sBuilder += data[i].ToString("x").PadLeft(2, '0');
+				hash += data[i].ToString("x").PadLeft(2, '0');
 			}
 			// Return the hexadecimal string.
-			return sBuilder;
+			return hash;
 		}
 
 	}
